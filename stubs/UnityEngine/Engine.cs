@@ -39,7 +39,7 @@ namespace UnityEngine {
 			Send("Awake", b => !b.awoken && (b.awoken = true));
 			Send("Start", b => b.enabled && !b.started && (b.started = true));
 			Contacts();
-			Send("Update", b => b.enabled);
+			Send("Update", b => b.started && b.enabled);
 			foreach(var c in coroutines.ToArray())
 			{
 				if(c.due <= time)
@@ -48,7 +48,7 @@ namespace UnityEngine {
 					if(c.owner.gameObject.activeInHierarchy) Resume(c.owner, c.routine);
 				}
 			}
-			Send("LateUpdate", b => b.enabled);
+			Send("LateUpdate", b => b.started && b.enabled);
 			foreach(var d in destroys.ToArray())
 			{
 				if(d.due <= time)
