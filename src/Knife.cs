@@ -17,7 +17,7 @@ public class Knife : MonoBehaviour {
 	
 	void Update () {
 		// Speed reuses the brick base speed, scaled by this knife's moveSpeed.
-		transform.Translate(direction * baseSpeed*moveSpeed*Time.deltaTime);
+		transform.Translate(direction * baseSpeed*moveSpeed*Time.deltaTime, Space.World);
 	}
 
 	void OnTriggerEnter2D(Collider2D other)

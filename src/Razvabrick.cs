@@ -30,7 +30,7 @@ public class Razvabrick : Brick {
 			direction.Normalize();
 			// The shove is scaled by deltaTime, so its length depends on frame time. At 60 fps
 			// with pushBackDistance 100 it is about 1.7 units.
-			transform.Translate(direction * Time.deltaTime * pushBackDistance);
+			transform.Translate(direction * Time.deltaTime * pushBackDistance, Space.World);
 		}
 	}
 }
