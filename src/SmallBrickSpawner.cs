@@ -40,12 +40,13 @@ public class SmallBrickSpawner : MonoBehaviour {
 			GameObject newSmallBrick = Instantiate(smallBrickPrefab, newPosition, Quaternion.identity) as GameObject;
 			smallBrickList.Add(newSmallBrick);
 			spawnedBricks += 1;
-			// Movement is enabled only after the last brick, so all of them set off at once.
+			yield return new WaitForSeconds(0.15f);
+			// Movement is enabled one step after the last brick, once its Start has turned its
+			// FaceCenter off, so all of them set off at once and face the centre.
 			if(spawnedBricks == numberOfSmallBricks)
 			{
 				EnableBrickMovement();
 			}
-			yield return new WaitForSeconds(0.15f);
 		}
 	}
 
