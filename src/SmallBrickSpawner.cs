@@ -26,7 +26,7 @@ public class SmallBrickSpawner : MonoBehaviour {
 		//calculate position from center (polar coords)
 		float radius = Vector3.Distance(initialPosition, Vector3.zero);
 		// The start is offset by half a step, for example π/6, which is 30 degrees, for 6 bricks.
-		float startAngle = Mathf.Acos(initialPosition.x / radius) + Mathf.PI/numberOfSmallBricks;
+		float startAngle = Mathf.Atan2(initialPosition.y, initialPosition.x) + Mathf.PI/numberOfSmallBricks;
 		//spawn small bricks in a cirle
 		for(int i=0; i<numberOfSmallBricks; i++)
 		{

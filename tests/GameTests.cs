@@ -261,12 +261,13 @@ public class GameTests {
 	public void MorcobrickLeavesARingOfSmallBricksThatWalkInTogether()
 	{
 		Calm();
-		GameObject morco = Special(2, 10, 0);
+		GameObject morco = Special(2, 0, -10);
 		for(int i = 0; i < 3; i++) Hit(morco);
 		float radius = Distance(morco);
 		Scenes.Run(0.35f);
 		GameObject[] ring = Named("Morcosmall(Clone)");
 		Assert.Equal(3, ring.Length);
+		Assert.Equal(30, Vector3.Angle(morco.transform.position, ring[0].transform.position), 1);
 		Vector3 up = ring[0].transform.up;
 		Engine.Frame(1 / 60f);
 		Assert.Equal(700 / 60f, Vector3.Angle(up, ring[0].transform.up), 1);
