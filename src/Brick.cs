@@ -11,6 +11,7 @@ public class Brick : MonoBehaviour {
 	public GameObject playerHitExplosion;
 
 	private float currentHP;
+	private bool exploded;
 
 	protected void Initialize ()
 	{
@@ -20,9 +21,10 @@ public class Brick : MonoBehaviour {
 	public void TakeDmg(float amount)
 	{
 		currentHP -= amount;
-		// Any damage that brings HP to zero or below explodes the brick. For example, maxHP 3 hit
-		// by knives with dmg 1 needs three hits.
-		if(currentHP <= 0)
+		// Any damage that brings HP to zero or below explodes the brick, unless it has already
+		// exploded this frame and waits for its destroy. For example, maxHP 3 hit by knives with
+		// dmg 1 needs three hits.
+		if(currentHP <= 0 && !exploded)
 		{
 			Explode(ExplodeType.Normal);
 		}
@@ -58,6 +60,7 @@ public class Brick : MonoBehaviour {
 		}
 
 		// The brick is destroyed even when no explosion prefab is set.
+		exploded = true;
 		Destroy(gameObject);
 	}
 }
