@@ -74,8 +74,8 @@ public class PlayerController : MonoBehaviour {
 			goSayanTimer = 0;
 			canGoSuperSayan = true;
 			sayanWaves.SetActive(true);
-			// The charged sprite set is applied only in Normal state. Spin mode restores
-			// blackSprite when it ends.
+			// The charged sprite set is applied only in Normal state. When spin mode ends it shows
+			// the charge again if one came during the spin.
 			if(state == PlayerState.Normal)
 			{
 				activeSprite = sayanSprite;
@@ -118,9 +118,9 @@ public class PlayerController : MonoBehaviour {
 			if(sayanModeTimer >= sayanDuration)
 			{
 				state = PlayerState.Normal;
-				activeSprite = blackSprite;
+				activeSprite = canGoSuperSayan ? sayanSprite : blackSprite;
 				steelBeam.SetActive(false);
-				sayanWaves.SetActive(false);
+				sayanWaves.SetActive(canGoSuperSayan);
 				sayanFlame.SetActive(false);
 			}
 		}
