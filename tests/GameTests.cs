@@ -200,6 +200,7 @@ public class GameTests {
 		Assert.True(Shown("SayanWaves"));
 		Assert.Equal("ChargedIdle", Sprite(player.playerModel));
 		Scenes.Click("GoSuperSayan");
+		player.sayanDelay = 30;
 		Assert.True(Shown("SteelBeam") && Shown("SayanFlame"));
 		Assert.Equal("PlayerSpin", Sprite(player.playerModel));
 		GameObject brick = Special(0, 5, 0);
