@@ -34,8 +34,7 @@ public class Morcosmall : MonoBehaviour {
 		isMoving = true;
 	}
 
-	public void SetRotating(){
-		// Clears isRotating, which stops the spin.
+	public void StopRotating(){
 		isRotating = false;
 	}
 

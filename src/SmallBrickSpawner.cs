@@ -57,7 +57,7 @@ public class SmallBrickSpawner : MonoBehaviour {
 			if(brick != null)
  			{
 				brick.GetComponent<Morcosmall>().SetMoving();
-				brick.GetComponent<Morcosmall>().SetRotating();
+				brick.GetComponent<Morcosmall>().StopRotating();
 				brick.GetComponent<FaceCenter>().enabled = true;
  			}
 		}
