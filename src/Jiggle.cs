@@ -23,7 +23,7 @@ public class Jiggle : MonoBehaviour {
 		if(timer >= moveTime)
 		{
 			// The offset lies in the xy plane only.
-			Vector3 addition = (Vector3)Random.insideUnitCircle*moveRadius;
+			Vector3 addition = Random.insideUnitCircle*moveRadius;
 			targetPosition = initialPosition + addition;
 			timer = 0;
 		}

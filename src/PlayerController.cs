@@ -55,7 +55,7 @@ public class PlayerController : MonoBehaviour {
 		{
 			// Angles run from -110 degrees through a full turn in maxHP-1 steps, so the last
 			// vertex meets the first. With 100 HP each step is 2π/99.
-			float angle = (float)i*2*Mathf.PI/(maxHP-1) - 11f*Mathf.PI/18f;
+			float angle = i*2*Mathf.PI/(maxHP-1) - 11f*Mathf.PI/18f;
 			float x = radiusHPLine * Mathf.Cos(angle);
 			float y = radiusHPLine * Mathf.Sin(angle);
 			playerHPLine.SetPosition(i, new Vector3(x, y, 10));
